@@ -416,8 +416,8 @@ public class HeroController : MonoBehaviour
             nameText.text = "Assasin(Blink)";
         else if(type == "Mage")
             nameText.text = "Mage(AOE)";
-        dmgText.text = InfoKeeper.instance.GetInfo(type).maxHP.ToString();
-        hpText.text = InfoKeeper.instance.GetInfo(type).damage.ToString();
+        hpText.text = InfoKeeper.instance.GetInfo(type).maxHP.ToString();
+        dmgText.text = InfoKeeper.instance.GetInfo(type).damage.ToString();
         rangeText.text = "Range: " + InfoKeeper.instance.GetInfo(type).attackRange.ToString();
     }
 
