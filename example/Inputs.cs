@@ -15,25 +15,27 @@ public static class Inputs
             EnginePlayer.keys.Add(key);
             return;
         }
-        string[] parts = input.Split('.', '=', ',');
-        if (parts.Length < 2 || !int.TryParse(parts[0].Substring(3), out int n)) throw new FormatException("unknown input: " + input);
+        string[] sides = input.Split('=');
+        string[] name = sides[0].Split('.');
+        if (name.Length != 2 || !int.TryParse(name[0].Substring(3), out int n)) throw new FormatException("unknown input: " + input);
         Gamepad pad = EnginePlayer.Pad(n);
-        switch (parts[1])
+        switch (name[1])
         {
             case "a": pad.aButton.isPressed = true; break;
             case "b": pad.bButton.isPressed = true; break;
             case "x": pad.xButton.isPressed = true; break;
             case "y": pad.yButton.isPressed = true; break;
             case "rightShoulder": pad.rightShoulder.isPressed = true; break;
-            case "leftStick" when parts.Length == 4: Tilt(pad.leftStick, parts); break;
-            case "rightStick" when parts.Length == 4: Tilt(pad.rightStick, parts); break;
+            case "leftStick" when sides.Length == 2: Tilt(pad.leftStick, sides[1].Split(',')); break;
+            case "rightStick" when sides.Length == 2: Tilt(pad.rightStick, sides[1].Split(',')); break;
             default: throw new FormatException("unknown input: " + input);
         }
     }
 
-    static void Tilt(StickControl stick, string[] parts)
+    static void Tilt(StickControl stick, string[] xy)
     {
-        stick.x.value = float.Parse(parts[2], CultureInfo.InvariantCulture);
-        stick.y.value = float.Parse(parts[3], CultureInfo.InvariantCulture);
+        if (xy.Length != 2) throw new FormatException("a stick takes x,y");
+        stick.x.value = float.Parse(xy[0], CultureInfo.InvariantCulture);
+        stick.y.value = float.Parse(xy[1], CultureInfo.InvariantCulture);
     }
 }

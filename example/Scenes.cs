@@ -182,7 +182,7 @@ public static class Scenes
         chess.deathBlastPrefab = EnginePlayer.Prefab("Death Blast", typeof(ParticleSystem), typeof(DeathBlastController));
         Sprite(chess.deathBlastPrefab, "*", 6);
         chess.bountyPrefab = EnginePlayer.Prefab("Bounty", typeof(BountyController));
-        Label("Bounty", chess.bountyPrefab);
+        Label("Bounty Text", chess.bountyPrefab);
 
         switch (tag)
         {

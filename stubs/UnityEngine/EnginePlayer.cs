@@ -10,6 +10,8 @@ using System.Reflection;
 using System.Text;
 using UnityEngine.Experimental.Input;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
+
 namespace UnityEngine
 {
     public static class EnginePlayer
