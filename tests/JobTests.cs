@@ -101,7 +101,7 @@ public class JobTests
         Run(1, "pad0.rightStick=1,0");
         Assert.Equal(new[] { "Archer", "6", "3", "Range: 2" },
             new[] { Label("Cold Name").text, Label("Cold HP").text, Label("Cold Damage").text, Label("Cold Range").text });
-        Assert.Equal(270f, Obj("Arrow").transform.rotation.zAngle, 1);
+        Assert.Equal(Quaternion.Euler(0, 0, -90), Obj("Arrow").transform.rotation);
         Assert.Equal(13, Count("Range"));
         Assert.NotNull(Obj("Wheel Archer"));
         Assert.Null(Obj("Wheel Mage"));
@@ -286,10 +286,10 @@ public class JobTests
     {
         Begin("Start");
         Run(1);
-        float spin = Obj("Black Hole").transform.rotation.zAngle;
+        Quaternion spin = Obj("Black Hole").transform.rotation;
         Run(10, "UpArrow");
         Assert.True(Obj("Wheel").GetComponent<Rigidbody>().angularVelocity.x < 0);
-        Assert.NotEqual(spin, Obj("Black Hole").transform.rotation.zAngle);
+        Assert.NotEqual(spin, Obj("Black Hole").transform.rotation);
         Run(100);
         Assert.InRange(Obj("Title").transform.position.y, 0.5f, 0.7f);
 

@@ -55,7 +55,6 @@ namespace UnityEngine
             foreach (Type t in types.Where(t => t != typeof(RectTransform))) AddComponent(t);
         }
 
-        public GameObject gameObject => this;
         internal bool IsAsset => asset || (transform.parent is Transform p && p.gameObject.IsAsset);
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent is not Transform p || p.gameObject.activeInHierarchy);
@@ -113,7 +112,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         internal override bool Dead => destroyed || gameObject.destroyed;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public bool CompareTag(string t) => gameObject.tag == t;
@@ -171,7 +170,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
