@@ -116,7 +116,6 @@ public static class Scenes
         GameObject bgmObject = Obj("BGM", null, 0, 0, typeof(AudioSource));
         var bgm = bgmObject.AddComponent<BgmController>();
         bgm.bgm = bgmObject.GetComponent<AudioSource>().clip = new AudioClip("bgm");
-        bgm.waitTime = 1;
         bgm.gc = game;
         bgm.needAdjust = true;
         bgm.first_stage_time = 30;
@@ -238,7 +237,6 @@ public static class Scenes
         Sprite(go, cold ? "I" : "F", 10);
         var hero = go.AddComponent<HeroController>();
         hero.isCold = cold;
-        hero.boardDisappearTime = 0.5f;
         hero.resourceController = resources;
 
         Label(side + " Gold", go, "", true).gameObject.AddComponent<GoldTextController>();
@@ -278,7 +276,6 @@ public static class Scenes
         if (cold)
         {
             var echo = go.AddComponent<echo_effect>();
-            echo.startTimeBtwSpawns = 0.25f;
             echo.echo = EnginePlayer.Prefab("Echo", typeof(hide_control));
             Sprite(echo.echo, ":", 1);
         }
@@ -314,7 +311,6 @@ public static class Scenes
         lessons.Y = Label("Y", canvas, "[Y]", false).gameObject;
         lessons.buttonPanel = Ui("Button Panel", canvas, false);
         lessons.buttonPanel.AddComponent<Image>();
-        lessons.panelBlinkSpeed = 2;
 
         Sprite[] images = Array.ConvertAll(new[] { "saber", "archer", "mage", "assasin" }, n => new Sprite(n));
         Sprite[] extras = { null, null, new Sprite("blast"), new Sprite("blink") };
