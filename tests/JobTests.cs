@@ -206,7 +206,7 @@ public class JobTests
         RunUntil(() => Scene == "Main", 1200);
     }
 
-    internal static void Reach(int coldX, int coldY, int warmX, int warmY)
+    static void Reach(int coldX, int coldY, int warmX, int warmY)
     {
         RunUntil(() => Obj("Blue Square") != null, 2500);
         Assert.Equal(new Vector3(warmX, warmY), Obj("Red Square").transform.position);
@@ -214,17 +214,7 @@ public class JobTests
         RunUntil(() => Obj("Blue Square") == null, 30);
     }
 
-    internal static void Walk(int coldX, int coldY, int warmX, int warmY)
-    {
-        int cx = coldX - Mathf.RoundToInt(Hero(true).x), wx = warmX - Mathf.RoundToInt(Hero(false).x);
-        Run(15 * Mathf.Abs(cx), cx > 0 ? "RightArrow" : "LeftArrow");
-        Run(15 * Mathf.Abs(wx), wx > 0 ? "D" : "A");
-        int cy = coldY - Mathf.RoundToInt(Hero(true).y), wy = warmY - Mathf.RoundToInt(Hero(false).y);
-        Run(15 * Mathf.Abs(cy), cy > 0 ? "UpArrow" : "DownArrow");
-        Run(15 * Mathf.Abs(wy), wy > 0 ? "W" : "S");
-    }
-
-    internal static void Spawn(string coldKey, string warmKey, string hint)
+    static void Spawn(string coldKey, string warmKey, string hint)
     {
         RunUntil(() => Obj(hint) != null, 1500);
         Run(1, coldKey, warmKey);

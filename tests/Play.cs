@@ -37,4 +37,15 @@ static class Play
     public static HPManager HP(int x, int y) => MapController.instance.ObjectMap()[x, y].GetComponent<HPManager>();
     public static Vector3 Hero(bool cold) => GameObject.Find(cold ? "Cold Hero" : "Warm Hero").transform.position;
     public static int Count(string name) => EnginePlayer.objects.FindAll(g => g.name == name && g.activeInHierarchy).Count;
+
+    // Walks each hero to a cell, x first, 15 frames a cell.
+    public static void Walk(int coldX, int coldY, int warmX, int warmY)
+    {
+        int cx = coldX - Mathf.RoundToInt(Hero(true).x), wx = warmX - Mathf.RoundToInt(Hero(false).x);
+        Run(15 * Mathf.Abs(cx), cx > 0 ? "RightArrow" : "LeftArrow");
+        Run(15 * Mathf.Abs(wx), wx > 0 ? "D" : "A");
+        int cy = coldY - Mathf.RoundToInt(Hero(true).y), wy = warmY - Mathf.RoundToInt(Hero(false).y);
+        Run(15 * Mathf.Abs(cy), cy > 0 ? "UpArrow" : "DownArrow");
+        Run(15 * Mathf.Abs(wy), wy > 0 ? "W" : "S");
+    }
 }

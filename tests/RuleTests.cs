@@ -184,10 +184,10 @@ public class RuleTests
     {
         Begin(Scenes.Tutorial);
         RunUntil(() => Obj("Blue Square") != null, 2500);
-        JobTests.Walk(4, 3, 12, 4);
+        Walk(4, 3, 12, 4);
         Run(30);
         Assert.NotNull(Obj("Blue Square"));
-        JobTests.Walk(4, 3, 11, 3);
+        Walk(4, 3, 11, 3);
         RunUntil(() => Obj("Blue Square") == null, 30);
         RunUntil(() => Obj("Right Stick") != null, 1500);
         Run(1, "O");
