@@ -113,9 +113,10 @@ public static class Scenes
         game.promptText = Label("Prompt", game.endPanel.gameObject, "Press any key");
         game.promptText.gameObject.AddComponent<FlashingText>();
 
-        GameObject bgmObject = Obj("BGM", null, 0, 0, typeof(AudioSource));
-        var bgm = bgmObject.AddComponent<BgmController>();
-        bgm.bgm = bgmObject.GetComponent<AudioSource>().clip = new AudioClip("bgm");
+        var bgm = Camera.main.gameObject.AddComponent<BgmController>();
+        AudioSource music = Camera.main.GetComponent<AudioSource>();
+        music.playOnAwake = false;
+        bgm.bgm = music.clip;
         bgm.gc = game;
         bgm.needAdjust = true;
         bgm.first_stage_time = 30;
@@ -289,6 +290,7 @@ public static class Scenes
         lessons.introText = Label("Intro", canvas);
         lessons.coldHero = coldHero;
         lessons.warmHero = warmHero;
+        lessons.panelBlinkSpeed = 2;
         lessons.blueArrow = EnginePlayer.Prefab("Blue Arrow");
         lessons.blueArrow.transform.localPosition = new Vector3(0, 1, 0);
         Sprite(lessons.blueArrow, "v", 9);

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Singleton that tracks each side's gold, pays kill bounties and charges for spawns; costs are
-/// read from InfoKeeper one frame after Start.
+/// read from InfoKeeper at the end of the first frame.
 /// </summary>
 public class ResourceController : MonoBehaviour
 {
@@ -191,9 +191,9 @@ public class ResourceController : MonoBehaviour
     }
     IEnumerator InitializeGoldList()
     {
-        // Waits one frame so InfoKeeper.instance is set before the costs are read; until then
-        // every cost reads as 0.
-        yield return 0;
+        // Waits for the end of the first frame so InfoKeeper.instance is set before the costs are
+        // read, and before SpawnController allows spawning again.
+        yield return new WaitForEndOfFrame();
         for (int i = 0; i < chessGoldCost.Length; i++)
         {
             chessGoldCost[i] = InfoKeeper.instance.GetInfo(i).cost;

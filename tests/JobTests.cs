@@ -12,6 +12,7 @@ public class JobTests
     {
         Begin("Start");
         Run(100);
+        Assert.True(Camera.main.GetComponent<AudioSource>().isPlaying);
         Run(1, "DownArrow");
         Assert.Null(Obj("Selection 0"));
         Assert.NotNull(Obj("Selection 1"));
@@ -187,7 +188,12 @@ public class JobTests
     public void TutorialCanBePlayedToItsEndWithKeys()
     {
         Begin(Scenes.Tutorial);
+        RunUntil(() => Obj("Blue Square") != null, 2500);
+        Image panel = Obj("Button Panel").GetComponent<Image>();
+        Run(15);
+        Assert.NotEqual(Color.white, panel.color);
         Reach(4, 3, 11, 3);
+        Assert.Equal(Color.white, panel.color);
         Spawn("O", "T", "Right Stick");
         Assert.Equal(new Vector2(-527, -332), ((RectTransform)Obj("Ice Stats Panel").transform).anchoredPosition);
         Assert.Equal("Saber", Label("Ice Soldier").text);
@@ -226,8 +232,9 @@ public class JobTests
     {
         Begin("Main");
         Run(70);
-        Assert.Contains("bgm", EnginePlayer.clipsPlayed);
-        AudioSource bgm = Obj("BGM").GetComponent<AudioSource>();
+        AudioSource bgm = Camera.main.GetComponent<AudioSource>();
+        Assert.True(bgm.isPlaying);
+        Assert.Single(EnginePlayer.clipsPlayed, "battle_music");
         RunUntil(() => Time.time > 30.1f, 2000);
         Assert.Equal(1.1f, bgm.pitch, 3);
         Assert.Equal(1 / 1.1f, GameController.instance.clockInterval, 3);

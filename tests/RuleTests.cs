@@ -14,7 +14,12 @@ public class RuleTests
     public void SpawnIsRefusedForTooLittleGoldAnOccupiedCellTheWrongHalfOrABlockedType()
     {
         Begin("Main");
-        Run(300);
+        Run(1);
+        Run(1, "K");
+        Run(2);
+        Assert.Equal(0, Code(3, 4));
+        Assert.Equal(5, Gold(true));
+        Run(296);
         GameController.instance.SetClockActive(false);
         float home = Obj("Cold Gold").transform.localPosition.x;
         Run(1, "K");

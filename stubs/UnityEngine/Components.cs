@@ -120,6 +120,7 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool isPlaying;
+        public bool playOnAwake = true;
 
         public void Play()
         {

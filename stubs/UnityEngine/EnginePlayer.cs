@@ -189,6 +189,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
+            else if (c is AudioSource s && s.enabled && s.playOnAwake && s.clip != null && !s.isPlaying) s.Play();
         }
 
         internal static void AwakeTree(GameObject go)
@@ -357,7 +358,7 @@ namespace UnityEngine
         }
 
         // The renderer's stand-in: the board area with each sprite's first letter, then the UI texts
-        // and the sounds played since the last view.
+        // and the sounds played since the last view, and the sources that play on with their volume.
         public static string View()
         {
             var sb = new StringBuilder();
@@ -383,6 +384,8 @@ namespace UnityEngine
             foreach (UI.Text t in Live<UI.Text>())
                 if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text)) sb.AppendLine(t.name + ": " + t.text.Replace("\n", " / "));
             if (clipsPlayed.Count > 0) sb.AppendLine("sound: " + string.Join(", ", clipsPlayed));
+            foreach (AudioSource s in Live<AudioSource>())
+                if (s.isPlaying && s.isActiveAndEnabled) sb.AppendLine($"music: {s.clip.name}  volume {s.volume:F2}");
             clipsPlayed.Clear();
             return sb.ToString();
         }
