@@ -31,8 +31,9 @@ public class AnimationBloodContent : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The lock keeps a single run going; the next one starts only after the fade finishes.
-        if (!coroutine_lock_healthdecrease)
+        // The lock keeps a single run going; the next one starts only after the fade finishes, and
+        // only once HP has changed since the last run.
+        if (!coroutine_lock_healthdecrease && GetComponent<HPManager>().currentHP != HP_last_moment)
         {
             StartCoroutine("HealthDecrease");
         }

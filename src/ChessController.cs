@@ -75,8 +75,12 @@ public class ChessController : MonoBehaviour
     void Update()
     {
         // Speed scales inversely with the clock interval so one step still fits inside one tick;
-        // at interval 0.7 the speed is 3.5 * 1.4 / 0.7 = 7 units per second.
-        movementSpeed   =   standardMovementSpeed * standardClockInterval / GameController.instance.clockInterval;
+        // at interval 0.7 the speed is 3.5 * 1.4 / 0.7 = 7 units per second. A blink keeps its own
+        // speed until it ends.
+        if (!blinking)
+        {
+            movementSpeed   =   standardMovementSpeed * standardClockInterval / GameController.instance.clockInterval;
+        }
         // Death runs from Update rather than from Hurt, so a unit at zero HP leaves the maps on
         // the next frame, not in the middle of a tick.
         if (hPManager.CurrentHP() <= 0)
@@ -230,9 +234,10 @@ public class ChessController : MonoBehaviour
 
         blinking    =   true;
         // A tenfold speed for half a second lets the blink cover several squares during one
-        // MoveToward; the divide afterwards restores the base speed, unless Update has already
-        // overwritten it.
+        // MoveToward, which has already set its velocity, so that is raised too; Update leaves the
+        // speed alone while blinking, so the divide afterwards restores the base speed.
         movementSpeed   *=  10;
+        rb.velocity     *=  10;
         yield return new WaitForSeconds(0.5f);
         movementSpeed   /=  10;
         blinking    =   false;

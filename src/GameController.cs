@@ -131,6 +131,7 @@ public class GameController : MonoBehaviour
         GameObject.Find("Cold Hero").GetComponent<HeroController>().EnableMove(false);
         GameObject.Find("Warm Hero").GetComponent<HeroController>().EnableMove(false);
         SpawnController.instance.ChangeTypeControl(0);
+        SetClockActive(false);
 
         // display win or lose
         if (coldWon)

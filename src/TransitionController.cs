@@ -41,7 +41,7 @@ public class TransitionController : MonoBehaviour
             maxBlackholeScale /= 2;
         }
         StartCoroutine(ShrinkBlackhole());
-        StartCoroutine(StartMusic());
+        StartCoroutine("StartMusic");
     }
 
     // Update is called once per frame
@@ -51,10 +51,11 @@ public class TransitionController : MonoBehaviour
     }
 
     /// <summary>
-    /// The black hole grows and the music fades over the same 1.5 s.
+    /// The black hole grows and the music fades over the same 1.5 s; the fade-in stops.
     /// </summary>
     public void LoadScene(string name){
         StartCoroutine(EnlargeBlackhole(name));
+        StopCoroutine("StartMusic");
         StartCoroutine(EndMusic());
     }
 

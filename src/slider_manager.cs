@@ -50,9 +50,9 @@ public class slider_manager : MonoBehaviour
         yield return new WaitForSeconds(wait_time);
         slider.value = curr_value;
         yield return 0;
-        // curr_value is read each frame, so this takes whatever HP was current at the end of the
-        // flash.
-        prev_value = curr_value;
+        // curr_value is read each frame and may have changed since the last write, so this takes
+        // the value the slider shows; a newer HP starts another flash.
+        prev_value = slider.value;
         coroutine_slider_lock = false;
     }
 

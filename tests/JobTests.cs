@@ -261,21 +261,24 @@ public class JobTests
         Assert.Equal(0.2f, bar.child_blood_content_outer.transform.localScale.x, 3);
         Assert.Equal(0f, bar.child_blood_content.transform.localScale.x, 3);
         RunUntil(() => bar.child_blood_content.transform.localScale.x > 0.1f, 60);
+        Run(10);
+        Assert.True(bar.child_blood_content_outer.GetComponent<SpriteRenderer>().color.a > 0.95f);
 
         HPManager home = HP(14, 4);
         home.Hurt(10);
         Assert.True(home.ps.isPlaying);
         Slider slider = home.GetComponent<slider_manager>().slider;
-        var seen = new System.Collections.Generic.List<float>();
-        for (int i = 0; i < 25; i++)
+        var seen = new System.Collections.Generic.List<float> { slider.value };
+        for (int i = 0; i < 50; i++)
         {
             Run(1);
-            seen.Add(slider.value);
+            if (slider.value != seen[^1]) seen.Add(slider.value);
+            // The next hit lands in the frame between the flash's last write and its end.
+            if (seen.Count == 6 && home.CurrentHP() == 40) home.Hurt(5);
         }
-        Assert.Equal(new[] { 50f, 40f, 50f, 40f, 50f, 40f }, seen.Where((v, i) => i == 0 || v != seen[i - 1]));
-        Assert.Equal(40f, slider.value);
+        Assert.Equal(new[] { 50f, 40f, 50f, 40f, 50f, 40f, 35f, 40f, 35f, 40f, 35f }, seen);
         LighteningBaseBlood lightning = home.GetComponent<LighteningBaseBlood>();
-        Assert.Equal(7.23f * 0.8f, lightning.lightening_end1.transform.position.x - lightning.lightening_begin1.transform.position.x, 3);
+        Assert.Equal(7.23f * 0.7f, lightning.lightening_end1.transform.position.x - lightning.lightening_begin1.transform.position.x, 3);
     }
 
     [Fact]

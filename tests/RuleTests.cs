@@ -112,6 +112,8 @@ public class RuleTests
         Place(false, 1, 11, 6);
         RunUntil(() => Code(12, 6) == 103, 90);
         Assert.Equal(0, Code(2, 6));
+        Run(3);
+        Assert.Equal(12f, At(12, 6).transform.position.x);
     }
 
     [Fact]

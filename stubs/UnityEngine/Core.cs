@@ -144,7 +144,19 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+            Coroutine co = StartCoroutine((IEnumerator)m.Invoke(this, null));
+            if (co != null) co.method = methodName;
+            return co;
+        }
+
+        // Stops this behaviour's coroutines that were started by the same method name.
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine co in EnginePlayer.coroutines.Where(c => c.owner == this && c.method == methodName).ToList())
+            {
+                co.done = true;
+                EnginePlayer.coroutines.Remove(co);
+            }
         }
     }
 
@@ -206,6 +218,7 @@ namespace UnityEngine
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
+        internal string method;
         internal object wait;
         internal int frame;
         internal double since;
