@@ -45,9 +45,9 @@ public class AnimationBloodContent : MonoBehaviour
         coroutine_lock_healthdecrease = true;
 
         currentHP_local = GetComponent<HPManager>().currentHP;
-        // The float casts matter, because integer division would give 0 for any HP below max. A
+        // The float cast matters, because integer division would give 0 for any HP below max. A
         // maxHP of zero gives a non-finite ratio.
-        float hp_content_this_moment = (float)currentHP_local / (float)maxHP_local;
+        float hp_content_this_moment = (float)currentHP_local / maxHP_local;
 
         child_blood_content_outer.transform.localScale = Vector3.one * (1 - hp_content_this_moment);
 

@@ -40,7 +40,7 @@ public class AnimationBloodUpdate : MonoBehaviour
         coroutine_lock_healthdecrease = true;
 
         currentHP_local = GetComponent<HPManager>().currentHP;
-        float hp_content_this_moment = (float)currentHP_local / (float)maxHP_local;
+        float hp_content_this_moment = (float)currentHP_local / maxHP_local;
 
         child_blood_content.transform.localScale = Vector3.one * hp_content_this_moment;
 

@@ -549,7 +549,7 @@ public class ChessController : MonoBehaviour
 
         if (scheme == 0)
         {
-            StartCoroutine(MoveToward(new Vector2((int)Mathf.Sign(xGap), 0)));
+            StartCoroutine(MoveToward(new Vector2(Mathf.Sign(xGap), 0)));
 
             verboseMap[posX, posY]                          =   map[posX, posY];
             verboseMap[posX + (int)Mathf.Sign(xGap), posY]  =   chessCode;
@@ -561,7 +561,7 @@ public class ChessController : MonoBehaviour
         }
         else if (scheme == 1)
         {
-            StartCoroutine(MoveToward(new Vector2(0, (int)Mathf.Sign(yGap))));
+            StartCoroutine(MoveToward(new Vector2(0, Mathf.Sign(yGap))));
 
             verboseMap[posX, posY]                          =   map[posX, posY];
             verboseMap[posX, posY + (int)Mathf.Sign(yGap)]  =   chessCode;

@@ -95,7 +95,7 @@ public class HeroController : MonoBehaviour
             ShowRange(InfoKeeper.instance.GetInfo(chooseDirection).attackRange);
         }
         SetCostColor();
-        Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
+        Vector2 screenPos = Camera.main.WorldToScreenPoint(transform.position);
         textRectTransform.position = screenPos;
         // The cold hero reads gamepad 0 and the other hero reads gamepad 1.
         int gamepadID = 0;

@@ -60,7 +60,7 @@ public class InfoKeeper : MonoBehaviour
         infos[0] = new ChessInfo();
         // The table is filled in Start, not Awake, so a reader in another Start can still get null
         // entries; HeroController waits 0.2 s for this.
-        infos[0].maxHP = (int)50;
+        infos[0].maxHP = 50;
         infos[0].damage = 0;
         infos[0].searchRange = 0;
         infos[0].attackRange = 0;
@@ -72,7 +72,7 @@ public class InfoKeeper : MonoBehaviour
 
         //Saber
         infos[1] = new ChessInfo();
-        infos[1].maxHP = (int)15;
+        infos[1].maxHP = 15;
         infos[1].damage = 1;
         infos[1].searchRange = 3;
         infos[1].attackRange = 1;
@@ -84,7 +84,7 @@ public class InfoKeeper : MonoBehaviour
 
         //Archer
         infos[2] = new ChessInfo();
-        infos[2].maxHP = (int)6;
+        infos[2].maxHP = 6;
         infos[2].damage = 3;
         infos[2].searchRange = 3;
         infos[2].attackRange = 2;
@@ -96,7 +96,7 @@ public class InfoKeeper : MonoBehaviour
 
         //Assasin
         infos[3] = new ChessInfo();
-        infos[3].maxHP = (int)8;
+        infos[3].maxHP = 8;
         infos[3].damage = 3;
         infos[3].searchRange = 3;
         infos[3].attackRange = 1;
@@ -108,7 +108,7 @@ public class InfoKeeper : MonoBehaviour
 
         //Mage
         infos[4] = new ChessInfo();
-        infos[4].maxHP = (int)6;
+        infos[4].maxHP = 6;
         infos[4].damage = 5;
         infos[4].searchRange = 2;
         infos[4].attackRange = 3;
@@ -121,7 +121,7 @@ public class InfoKeeper : MonoBehaviour
 
         //Tower for stress test
         infos[5] = new ChessInfo();
-        infos[5].maxHP = (int)25;
+        infos[5].maxHP = 25;
         infos[5].damage = 2;
         infos[5].searchRange = 3;
         infos[5].attackRange = 3;

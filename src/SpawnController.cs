@@ -88,7 +88,7 @@ public class SpawnController : MonoBehaviour
         // 8 and up.
         if (MapController.instance.VerboseMap()[xx, yy] == 0 && xx<=7)
         {
-            GameObject temp = Instantiate(coldPrefab[order - 1], new Vector3((float)xx, (float)yy), Quaternion.identity);
+            GameObject temp = Instantiate(coldPrefab[order - 1], new Vector3(xx, yy), Quaternion.identity);
             MapController.instance.ChangeMap(xx, yy, order + coldOffset, temp);
             temp.GetComponent<ChessController>().Initialize(true, xx, yy, order + coldOffset);
             chessList.Add(temp);
@@ -115,7 +115,7 @@ public class SpawnController : MonoBehaviour
         int yy = Mathf.RoundToInt(pos.y);
         if (MapController.instance.VerboseMap()[xx, yy] == 0 && xx>=8)
         {
-            GameObject temp = Instantiate(warmPrefab[order - 1], new Vector3((float)xx, (float)yy), Quaternion.identity);
+            GameObject temp = Instantiate(warmPrefab[order - 1], new Vector3(xx, yy), Quaternion.identity);
             MapController.instance.ChangeMap(xx, yy, order + warmOffset,temp);
             temp.GetComponent<ChessController>().Initialize(false, xx, yy, order + warmOffset);
             chessList.Add(temp);

@@ -58,7 +58,7 @@ public class slider_manager : MonoBehaviour
 
     IEnumerator initializeSlider(){
         yield return 0;
-        slider.maxValue = (float)hpmanager.MaxHP();
-        slider.value = (float)hpmanager.CurrentHP();
+        slider.maxValue = hpmanager.MaxHP();
+        slider.value = hpmanager.CurrentHP();
     }
 }
