@@ -220,8 +220,7 @@ public class ChessController : MonoBehaviour
             {
                 // May set target to null, in which case Move advances toward the enemy side
                 // instead.
-                GameObject tmp  =   SearchForTarget(searchRange);
-                target  =   tmp;
+                target  =   SearchForTarget(searchRange);
                 Move();
             }
         }
@@ -1037,7 +1036,6 @@ public class ChessController : MonoBehaviour
         }
 
         // output the aim
-        Vector2 index   =   Vector2.zero;
         int     posXGoal;
         int     posYGoal;
         
@@ -1073,9 +1071,7 @@ public class ChessController : MonoBehaviour
         }   
         // A multi-square offset; MoveToward goes by its sign alone, so a diagonal offset moves
         // only along X and the Y part is dropped.
-        index   =   new Vector2(posXGoal - posX, posYGoal - posY);
-
-        StartCoroutine(MoveToward(index));
+        StartCoroutine(MoveToward(new Vector2(posXGoal - posX, posYGoal - posY)));
 
         // update information in maps
         verboseMap[posX, posY]      =   map[posX, posY];

@@ -14,11 +14,6 @@ public class FlameBoarderController : MonoBehaviour
         image   =   GetComponent<SpriteRenderer>();
         origin  =   image.color;
 
-        // Builds a transparent colour that is never applied; the coroutine sets alpha from the
-        // first frame anyway.
-        Color       temp    =   origin;
-        temp.a  =   0;
-
         StartCoroutine(ShowUp());
     }
 

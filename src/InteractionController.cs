@@ -311,7 +311,6 @@ public class InteractionController : MonoBehaviour
     {
         // Indexes with type - 1, so a type outside 1..4 goes out of range.
         soldierImage.sprite = soldierImageList[type - 1];
-        soldierImage.sprite = soldierImageList[type - 1];
         soldierNameText.text = soldierNameTextList[type - 1];
         soldierStatsText.text = soldierStatsTextList[type - 1];
         // A null entry in the extra sprite list hides the extra image for that type.
