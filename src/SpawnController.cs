@@ -161,21 +161,21 @@ public class SpawnController : MonoBehaviour
         // Each base covers a 2x3 block of cells; its object sits at the centre of that block (x
         // 0.5 or 14.5, y 4).
         coldHome= Instantiate(coldHomePrefab, new Vector3(0.5f, 4f), Quaternion.identity);
-        MapController.instance.ChangeMap(0, 3, 100, coldHome);
-        MapController.instance.ChangeMap(0, 4, 100, coldHome);
-        MapController.instance.ChangeMap(0, 5, 100, coldHome);
-        MapController.instance.ChangeMap(1, 3, 100, coldHome);
-        MapController.instance.ChangeMap(1, 4, 100, coldHome);
-        MapController.instance.ChangeMap(1, 5, 100, coldHome);
-        coldHome.GetComponent<BaseController>().Initialize(true, 100);
+        MapController.instance.ChangeMap(0, 3, coldOffset, coldHome);
+        MapController.instance.ChangeMap(0, 4, coldOffset, coldHome);
+        MapController.instance.ChangeMap(0, 5, coldOffset, coldHome);
+        MapController.instance.ChangeMap(1, 3, coldOffset, coldHome);
+        MapController.instance.ChangeMap(1, 4, coldOffset, coldHome);
+        MapController.instance.ChangeMap(1, 5, coldOffset, coldHome);
+        coldHome.GetComponent<BaseController>().Initialize(true, coldOffset);
         warmHome= Instantiate(warmHomePrefab, new Vector3(14.5f, 4f), Quaternion.identity);
-        MapController.instance.ChangeMap(14, 3, 200, warmHome);
-        MapController.instance.ChangeMap(14, 4, 200, warmHome);
-        MapController.instance.ChangeMap(14, 5, 200, warmHome);
-        MapController.instance.ChangeMap(15, 3, 200, warmHome);
-        MapController.instance.ChangeMap(15, 4, 200, warmHome);
-        MapController.instance.ChangeMap(15, 5, 200, warmHome);
-        warmHome.GetComponent<BaseController>().Initialize(false, 200);
+        MapController.instance.ChangeMap(14, 3, warmOffset, warmHome);
+        MapController.instance.ChangeMap(14, 4, warmOffset, warmHome);
+        MapController.instance.ChangeMap(14, 5, warmOffset, warmHome);
+        MapController.instance.ChangeMap(15, 3, warmOffset, warmHome);
+        MapController.instance.ChangeMap(15, 4, warmOffset, warmHome);
+        MapController.instance.ChangeMap(15, 5, warmOffset, warmHome);
+        warmHome.GetComponent<BaseController>().Initialize(false, warmOffset);
         // The four opening units use SpawnChess directly, so they cost no gold.
         if (GameController.instance.IsMainGame()){
             SpawnChess(true,5,new Vector3(3,1));
