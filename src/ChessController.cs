@@ -707,15 +707,15 @@ public class ChessController : MonoBehaviour
         if (deathBlastPrefab != null)
         {
             GameObject temp             =   Instantiate(deathBlastPrefab, rb.transform.position, Quaternion.identity);
-            DeathBlastController brrr   =   temp.GetComponent<DeathBlastController>();
+            DeathBlastController deathBlast =   temp.GetComponent<DeathBlastController>();
 
             if(isCold)
             {
-                brrr.SetColor(Color.blue);
+                deathBlast.SetColor(Color.blue);
             }
             else
             {
-                brrr.SetColor(Color.red);
+                deathBlast.SetColor(Color.red);
             }
         }
 
@@ -723,18 +723,18 @@ public class ChessController : MonoBehaviour
         if (bountyPrefab != null & isNormal)
         {
             GameObject temp             =   Instantiate(bountyPrefab, rb.transform.position, Quaternion.identity);
-            BountyController braaa      =   temp.GetComponent<BountyController>();
+            BountyController bounty     =   temp.GetComponent<BountyController>();
 
-            braaa.SetText("+" + resource);
+            bounty.SetText("+" + resource);
             // The bounty is shown in the killer's colour: red for a cold unit's death and blue for
             // a warm one's.
             if (isCold )
             {
-                braaa.SetColor(Color.red);
+                bounty.SetColor(Color.red);
             }
             else
             {
-                braaa.SetColor(Color.blue);
+                bounty.SetColor(Color.blue);
             }
         }
 
@@ -742,9 +742,9 @@ public class ChessController : MonoBehaviour
         if (bountyBallPrefab != null & isNormal)
         {
             GameObject temp             =   Instantiate(bountyBallPrefab, rb.transform.position, Quaternion.identity);
-            BountyBallController bannnn =   temp.GetComponent<BountyBallController>();
+            BountyBallController bountyBall =   temp.GetComponent<BountyBallController>();
 
-            bannnn.Initialize(!isCold);
+            bountyBall.Initialize(!isCold);
         }
 
         Destroy(this.gameObject);
@@ -780,36 +780,36 @@ public class ChessController : MonoBehaviour
                 // Distance to the base at (14, 4) for cold units, or (1, 4) for warm ones; a Y gap
                 // over 1 loses one step, so the base counts as covering the rows next to row 4.
                 // For example, from (12, 7): 2 + (3 - 1) = 4.
-                int para    =   Mathf.Abs(posX - 14);
-                int junji   =   Mathf.Abs(posY - 4);
+                int xDistance   =   Mathf.Abs(posX - 14);
+                int yDistance   =   Mathf.Abs(posY - 4);
                 
-                if (junji > 1)
+                if (yDistance > 1)
                 {
-                    junji--;
+                    yDistance--;
                 }
 
-                return para + junji;
+                return xDistance + yDistance;
             }
             else
             {
-                int para    =   Mathf.Abs(posX - 1);
-                int junji   =   Mathf.Abs(posY - 4);
+                int xDistance   =   Mathf.Abs(posX - 1);
+                int yDistance   =   Mathf.Abs(posY - 4);
 
-                if (junji > 1)
+                if (yDistance > 1)
                 {
-                    junji--;
+                    yDistance--;
                 }
 
-                return para + junji;
+                return xDistance + yDistance;
             }
         }
         else
         {
-            ChessController flagFall    =   chess.GetComponent<ChessController>();
-            int para    =   Mathf.Abs(posX - flagFall.posX);
-            int junji   =   Mathf.Abs(posY - flagFall.posY);
+            ChessController otherChess  =   chess.GetComponent<ChessController>();
+            int xDistance   =   Mathf.Abs(posX - otherChess.posX);
+            int yDistance   =   Mathf.Abs(posY - otherChess.posY);
             
-            return para + junji;
+            return xDistance + yDistance;
         }
     }
 

@@ -18,14 +18,14 @@ public class Test_ready_to_delete : MonoBehaviour
     void Update()
     {
       if(!co_lock){
-          StartCoroutine("Dong");
+          StartCoroutine("StepUp");
       }  
     }
 
     /// <summary>
     /// Repeats forever: wait 1 s, move up at 1 unit/s for 0.6 s, stop, wait 2 s.
     /// </summary>
-    IEnumerator Dong(){
+    IEnumerator StepUp(){
         co_lock = true;
         yield return new WaitForSeconds(1f);
         rb.velocity = new Vector2(0.0f,1f);
